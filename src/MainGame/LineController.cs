@@ -52,6 +52,8 @@ public class LineController : MonoBehaviour {
                 Destroy(blastInstance.gameObject, 6f);
 
                 Destroy(col.gameObject);
+
+                GameManager.instance.LoseLP();
             }
         }
         else if(GameManagerArcade.instance != null)
@@ -97,6 +99,8 @@ public class LineController : MonoBehaviour {
                 Destroy(blastInstance.gameObject, 6f);
 
                 Destroy(col.gameObject);
+
+                GameManagerArcade.instance.DecrementScore(5);
             }
         }
 
