@@ -44,7 +44,7 @@ namespace UnityEngine
     // the game clock: it advances by frame time × timeScale
     public static class Time
     {
-        public static float time;
+        public static double time;
         public static float timeScale = 1f;
     }
 

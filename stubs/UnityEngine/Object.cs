@@ -145,7 +145,8 @@ namespace UnityEngine
         {
             public Object owner;
             public string name;
-            public float due, repeat;
+            public double due;
+            public float repeat;
             public IEnumerator routine;
         }
 
@@ -182,7 +183,7 @@ namespace UnityEngine
             foreach (var job in jobs.ToArray())
             {
                 if (job.owner == null) jobs.Remove(job);
-                if (!jobs.Contains(job) || job.due > Time.time + 0.0001f) continue;
+                if (!jobs.Contains(job) || job.due > Time.time + 0.0001) continue;
                 if (job.routine != null) Step(job);
                 else if (job.name == null) { jobs.Remove(job); Object.Destroy(job.owner); }
                 else
