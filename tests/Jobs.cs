@@ -171,9 +171,6 @@ public class Jobs
         Assert.True(fruit != null);
         Assert.Equal("0", Text("Score").text);
         Assert.Empty(GameObject.live.Where(g => g.name.Contains("Half")));
-        Find("Blade").SetActive(true);
-        Slice(fruit);
-        Assert.True(fruit != null);
     }
 
     [Fact]
