@@ -78,6 +78,7 @@ public class Jobs
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("OpenURL https://policy.example/privacy", output.ToString());
         Assert.False(Find("GdprPanel").activeSelf);
+        AssertMenuButtons(true);
     }
 
     [Fact]

@@ -64,6 +64,9 @@ public class GdprState : MonoBehaviour {
     {
         Application.OpenURL("https://policy.example/privacy");
         panel.SetActive(false);
+        scoreButton.SetActive(true);
+        settingButton.SetActive(true);
+        audioButton.SetActive(true);
     }
 
     public void CloseGdprPanel()
