@@ -11,7 +11,7 @@ public class GameManagerArcade : MonoBehaviour {
     private int highScore;
 
     //decrease time
-    private float timeLefet;
+    private float timeLeft;
 
     //texts to show scores
     public Text scoreText;
@@ -124,7 +124,7 @@ public class GameManagerArcade : MonoBehaviour {
         }
 
         //Arcade
-        if (timeLefet < 0)
+        if (timeLeft < 0)
         {
             CancelInvoke("DecreaseTime");
         }
@@ -134,7 +134,7 @@ public class GameManagerArcade : MonoBehaviour {
     {
         //reset score
         score = 0;
-        timeLefet = 50f;
+        timeLeft = 50f;
         //disable pause panel
         pauseMenu.SetActive(false);
         isPaused = false;
@@ -144,7 +144,7 @@ public class GameManagerArcade : MonoBehaviour {
 
         //display score
         scoreText.text = score.ToString();
-        timerText.text = timeLefet.ToString();
+        timerText.text = timeLeft.ToString();
         timerText00.color = Color.white;
         timerText.color = Color.white;
 
@@ -323,15 +323,15 @@ public class GameManagerArcade : MonoBehaviour {
     //timer decrease
     private void DecreaseTime()
     {
-        if(timeLefet > 10)
+        if(timeLeft > 10)
         {
-            timeLefet--;
-            timerText.text = timeLefet.ToString();
+            timeLeft--;
+            timerText.text = timeLeft.ToString();
         }
-        else if(timeLefet <= 10 && timeLefet > 0)
+        else if(timeLeft <= 10 && timeLeft > 0)
         {
-            timeLefet--;
-            timerText.text = "0" + timeLefet;
+            timeLeft--;
+            timerText.text = "0" + timeLeft;
 
             //change color
             timerText00.color = Color.red;
@@ -349,7 +349,7 @@ public class GameManagerArcade : MonoBehaviour {
         else
         {
             //stop sound
-            timeLefet--;
+            timeLeft--;
             alarmSoundManager.GetComponent<AudioSource>().Stop();
             Death();
         }
