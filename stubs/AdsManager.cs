@@ -24,7 +24,7 @@ public class AdsManager : MonoBehaviour {
     public void RequestNonPersoInterstitial() { interstitial = Say("interstitial loaded", "non-perso"); }
     public void DestroyInterstitial() { interstitial = Say("interstitial destroyed", null); }
 
-    public void ShowInterstiatial()
+    public void ShowInterstitial()
     {
         if (interstitial == null) { Say("no interstitial loaded to show", null); return; }
         interstitialShown = Say("interstitial shown", interstitial);

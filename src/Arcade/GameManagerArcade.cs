@@ -275,7 +275,7 @@ public class GameManagerArcade : MonoBehaviour {
         //destroy ads banner
         AdsManager.instance.DestroyBanner();
 
-        //interstiatial
+        //interstitial
         StartCoroutine(wait());
 
 
@@ -358,7 +358,7 @@ public class GameManagerArcade : MonoBehaviour {
     IEnumerator wait()
     {
         yield return new WaitForSeconds(2f);
-        AdsManager.instance.ShowInterstiatial();
+        AdsManager.instance.ShowInterstitial();
         interstitialShown = true;
     }
 }

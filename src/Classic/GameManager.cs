@@ -262,7 +262,7 @@ public class GameManager : MonoBehaviour {
         //destroy banner ads
         AdsManager.instance.DestroyBanner();
 
-        //interstiatial
+        //interstitial
         StartCoroutine(wait());
 
         //diable blade
@@ -315,7 +315,7 @@ public class GameManager : MonoBehaviour {
     IEnumerator wait()
     {
         yield return new WaitForSeconds(2f);
-        AdsManager.instance.ShowInterstiatial();  
+        AdsManager.instance.ShowInterstitial();  
         interstitialShown = true;  
     }
 }
